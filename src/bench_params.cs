@@ -23,6 +23,11 @@ namespace uBenchmark
 			_res_height	= res_height;
 			_res_index	= res_index;
 		}
+
+		public override string ToString()
+		{
+			return _res_width + "x" + _res_height;
+		}
 	};
 
 	/// <summary>
@@ -218,15 +223,14 @@ namespace uBenchmark
 	}
 
 	/// <summary>
-	/// Returns 1 when equal and 0 otherwise, not a bool. _res_index, _physx, _saved and the file
-	/// name are left out of the comparison, so two presets that differ only in those fields count
-	/// as equal.
+	/// Returns 1 when equal and 0 otherwise, not a bool. _res_index, _saved and the file name are
+	/// left out of the comparison, so two presets that differ only in those fields count as equal.
 	/// </summary>
 	public int op_Equality(bench_params bp)
 	{
 		return (_name == bp._name && _dx_api == bp._dx_api && _resolution._res_height == bp._resolution._res_height && _resolution._res_width == bp._resolution._res_width
 				&& _quality == bp._quality && _texture_filtering == bp._texture_filtering && _tesselation == bp._tesselation && _ssaa == bp._ssaa && _blur_level == bp._blur_level && _vsync == bp._vsync
-				&& _scene == bp._scene && _runs == bp._runs) ? 1 : 0;
+				&& _physx == bp._physx && _scene == bp._scene && _runs == bp._runs) ? 1 : 0;
 	}
 
 	/// <summary>

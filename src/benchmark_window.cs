@@ -1,7 +1,9 @@
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -712,6 +714,28 @@ namespace uBenchmark
 			return (float)((float)frames / ((float)time / 1000000.0));
 		}
 
+		/// <summary>
+		/// A table row per run with its number and its average, min and max fps, then a row with its
+		/// graph. Closes the table, the two divs and the body that create_html_preset_report opened.
+		/// </summary>
+		private unsafe string create_html_run_report(bench_params bp, benchmarks_results* br, string dir)
+		{
+			CultureInfo cultureInfo = new CultureInfo("en-US");
+			string rows = "";
+			for (uint run = 0u; run < native_vector.results_size(br); run++)
+			{
+				run_result* result = (run_result*)*native_vector.results_at(br, run);
+				float average_fps = this.fps_float((uint)result->_frames_size, result->_total_time);
+				float min_fps = this.fps_float(1u, result->_longest_frame);
+				float max_fps = this.fps_float(1u, result->_shortest_frame);
+				string name = bp._name + "_run" + Convert.ToString(run, cultureInfo);
+				// The graph's ceiling is the max fps rounded up to a multiple of 10.
+				this.create_svg_and_csv(bp, br, Path.Combine(dir, name), (uint)Math.Ceiling(max_fps / 10.0) * 10u, result->_total_time / 1000000f, run);
+				rows += "<tr><td>Run " + Convert.ToString(run, cultureInfo) + "</td><td>" + "Average FPS: " + average_fps.ToString("F1", cultureInfo) + "<br />" + "Min FPS: " + min_fps.ToString("F1", cultureInfo) + "<br />" + "Max FPS: " + max_fps.ToString("F1", cultureInfo) + "</td></tr>" + "<tr><td colspan=\"2\"><img src=\"" + name + ".svg\" alt=\"" + name + "\" width=\"100%\" /></td></tr>";
+			}
+			return rows + "</table>" + "</div>" + "</div>" + "</body>";
+		}
+
 		private void InitializeComponent()
 		{
 			this.components = new Container();
@@ -1164,6 +1188,72 @@ namespace uBenchmark
 			}
 		}
 
+		/// <summary>
+		/// Runs the game once per run of the selected preset, or of every listed preset, and writes
+		/// each preset's report into a new folder under benchmarks, beside the launcher.
+		/// </summary>
+		private unsafe void run_benchmark_list(bool selected_only)
+		{
+			string base_dir = AppDomain.CurrentDomain.BaseDirectory;
+			string dir = Path.Combine(base_dir, "benchmarks", DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss"));
+			Directory.CreateDirectory(dir);
+			// The report's CSS names report_background.jpg.
+			this.pbReportBackground.Image.Save(Path.Combine(dir, "report_background.jpg"), ImageFormat.Jpeg);
+			object[] presets = selected_only ? new object[] { this.lbPresets.SelectedItem } : this.lbPresets.Items.Cast<object>().ToArray();
+			foreach (bench_params bp in presets)
+			{
+				benchmarks_results results = new benchmarks_results();
+				for (uint run = 0u; run < bp._runs; run++)
+				{
+					// The game writes one frame time per line, in whole microseconds.
+					string output = Path.Combine(dir, bp._name + "_run" + run + ".txt");
+					using (Process game = Process.Start(Path.Combine(base_dir, "game.exe"), "-scene " + bp._scene + " -width " + bp._resolution._res_width + " -height " + bp._resolution._res_height + " -quality " + bp._quality + " -ssaa " + bp._ssaa + " -texture_filtering " + bp._texture_filtering + " -motion_blur " + bp._blur_level + " -tesselation " + bp._tesselation + " -physx " + bp._physx + " -vsync " + bp._vsync + " -dx_api " + bp._dx_api + " -output \"" + output + "\""))
+					{
+						game.WaitForExit();
+					}
+					native_vector.add_run(&results, Array.ConvertAll(File.ReadAllLines(output), uint.Parse));
+				}
+				File.WriteAllText(Path.Combine(dir, bp._name + ".html"), this.create_html_header() + this.create_html_preset_report(bp, &results, dir) + "</html>");
+				native_vector.free(&results);
+			}
+			MessageBox.Show("The benchmark reports are in " + dir);
+		}
+
+		/// <summary>
+		/// The name, followed by the first number from number up when it is taken, that no listed
+		/// preset has. Number 0 tries the bare name first.
+		/// </summary>
+		private string unique_preset_name(string name, uint number)
+		{
+			string candidate = number == 0u ? name : name + " " + number;
+			while (this.lbPresets.Items.Cast<bench_params>().Any(listed => listed._name == candidate))
+			{
+				number++;
+				candidate = name + " " + number;
+			}
+			return candidate;
+		}
+
+		private void add_and_select_preset(bench_params bench_params)
+		{
+			this.lbPresets.Items.Add(bench_params);
+			this.lbPresets.SelectedIndex = this.lbPresets.Items.Count - 1;
+		}
+
+		private void btnNewPreset_Click(object sender, EventArgs e)
+		{
+			// The last API, 1280x1024 clamped to a listed resolution, every other setting 0 and 3 runs.
+			bench_params bench_params = new bench_params(this.unique_preset_name("Preset", 1u), (ushort)(this.cbDirectX.Items.Count - 1), 1280, 1024, 0u, 0, 0, 0, 0, 0, 0, 0, 0, 3);
+			this.check_supported_api_and_resolutions(bench_params);
+			this.add_and_select_preset(bench_params);
+		}
+
+		private void btnClonePreset_Click(object sender, EventArgs e)
+		{
+			bench_params source = (bench_params)this.lbPresets.SelectedItem;
+			this.add_and_select_preset(new bench_params(this.unique_preset_name(source._name + " copy", 0u), source._dx_api, source._resolution._res_width, source._resolution._res_height, source._resolution._res_index, source._quality, source._texture_filtering, source._ssaa, source._tesselation, source._physx, source._blur_level, source._vsync, source._scene, source._runs));
+		}
+
 		private void btnOpenPreset_Click(object sender, EventArgs e)
 		{
 			this.openFileDialog.Filter = "Metro Redux benchmark|*.mbcfg|All Files|*.*";
@@ -1267,6 +1357,47 @@ namespace uBenchmark
 			}
 			int num2 = selectedIndex2;
 			this.lbPresets.SelectedIndex = num2;
+		}
+
+		/// <summary>
+		/// Fills the API, resolution and scene lists, restores the check boxes and, with "Load last
+		/// presets on start" on, opens the presets that the last exit remembered.
+		/// </summary>
+		private void benchmark_window_Load(object sender, EventArgs e)
+		{
+			this.cbDirectX.Items.AddRange(new object[] { "DX10", "DX11" });
+			ushort[,] resolutions = new ushort[,] { { 800, 600 }, { 1024, 768 }, { 1280, 720 }, { 1280, 1024 }, { 1600, 900 }, { 1920, 1080 }, { 2560, 1440 }, { 3840, 2160 } };
+			Rectangle screen = Screen.PrimaryScreen.Bounds;
+			for (int i = 0; i < resolutions.GetLength(0); i++)
+			{
+				// Only what fits the primary screen is offered, each entry indexed by its position.
+				if (resolutions[i, 0] <= screen.Width && resolutions[i, 1] <= screen.Height)
+				{
+					this.cbResolution.Items.Add(new resolution_params(resolutions[i, 0], resolutions[i, 1], (uint)this.cbResolution.Items.Count));
+				}
+			}
+			this.cbScene.Items.AddRange(new object[] { "Scene 1", "Scene 2" });
+			string key = "HKEY_CURRENT_USER\\Software\\nortaTro\\Metro Redux\\Benchmark";
+			this.chkLoadLast.Checked = Convert.ToBoolean(Registry.GetValue(key, "LoadLast", false));
+			this.chkSaveOnExit.Checked = Convert.ToBoolean(Registry.GetValue(key, "AutoSaveChanges", false));
+			string[] file_names = Registry.GetValue(key, "Presets", null) as string[];
+			if (this._load_last_preset && file_names != null)
+			{
+				// Each file is opened as btnOpenPreset_Click opens it; a file that is gone is skipped.
+				foreach (string file_name in file_names)
+				{
+					bench_params bench_params = new bench_params(Path.GetFileName(file_name), 0, 0, 0, 0u, 0, 0, 0, 0, 0, 0, 0, 0, 3);
+					if (bench_params.load(file_name))
+					{
+						this.check_supported_api_and_resolutions(bench_params);
+						this.lbPresets.Items.Add(bench_params);
+					}
+				}
+				if (this.lbPresets.Items.Count > 0)
+				{
+					this.lbPresets.SelectedIndex = 0;
+				}
+			}
 		}
 
 		private void benchmark_window_FormClosing(object sender, FormClosingEventArgs e)
@@ -1483,7 +1614,7 @@ namespace uBenchmark
 				}
 				byte b = selectedIndex;
 				bench_params preset = (bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex];
-				byte blur_level = preset._blur_level;
+				byte blur_level = (byte)preset._blur_level;
 				bool flag = blur_level != b;
 				if (flag)
 				{
