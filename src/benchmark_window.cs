@@ -1335,7 +1335,7 @@ namespace uBenchmark
 		{
 			int selectedIndex;
 			// After deleting, selection moves to the previous item, or stays at 0 for the first
-			// item. It becomes -1 once the list is empty.
+			// item. It becomes -1 once the list is empty, and the buttons follow the list.
 			if (this.lbPresets.SelectedIndex != 0)
 			{
 				selectedIndex = this.lbPresets.SelectedIndex - 1;
@@ -1357,6 +1357,7 @@ namespace uBenchmark
 			}
 			int num2 = selectedIndex2;
 			this.lbPresets.SelectedIndex = num2;
+			this.update_params_access();
 		}
 
 		/// <summary>
