@@ -14,7 +14,7 @@ namespace tests
 			using (launcher app = new launcher(true, true, file_name, launcher.dir + "/gone.mbcfg"))
 			{
 				// The file that is gone is skipped.
-				Assert.Equal(1, app.presets.Items.Count);
+				Assert.Single(app.presets.Items);
 				Assert.Equal(0, app.presets.SelectedIndex);
 				Assert.Equal("Stored", app.selected._name);
 				Assert.Equal(file_name, app.selected.file_name());
@@ -40,7 +40,7 @@ namespace tests
 		{
 			using (launcher app = new launcher(false, false, launcher.preset_file("Stored", 2, 1, 5)))
 			{
-				Assert.Equal(0, app.presets.Items.Count);
+				Assert.Empty(app.presets.Items);
 				Assert.False(app.field<CheckBox>("chkLoadLast").Checked);
 				Assert.False(app.field<Button>("btnRunAll").Enabled);
 			}
