@@ -30,11 +30,11 @@ namespace tests
 			string benchmarks = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "benchmarks");
 			app.call("run_benchmark_list", selected_only);
 			timer.Dispose();
-			string dir = Directory.GetDirectories(benchmarks).Single();
-			Directory.Move(dir, Path.Combine(launcher.dir, "reports"));
+			string reports = Path.Combine(launcher.dir, "reports");
+			Directory.Move(Directory.GetDirectories(benchmarks).Single(), reports);
 			Directory.Delete(benchmarks);
-			Assert.True(File.Exists(Path.Combine(launcher.dir, "reports", "report_background.jpg")));
-			return Path.Combine(launcher.dir, "reports");
+			Assert.True(File.Exists(Path.Combine(reports, "report_background.jpg")));
+			return reports;
 		}
 
 		[Fact]
