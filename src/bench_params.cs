@@ -197,7 +197,7 @@ namespace uBenchmark
 				delim[0] = '.';
 				delim[1] = '\u0001';
 
-				string[] tokens = _name.Split(delim);
+				string[] tokens = Path.GetFileName(name).Split(delim);
 
 				if (tokens.Length > 0)
 				{

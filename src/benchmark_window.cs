@@ -702,7 +702,7 @@ namespace uBenchmark
 				str = this.cbResolution.Items[this.cbResolution.Items.Count - 1].ToString();
 			}
 			DateTime now = DateTime.Now;
-			return "<body class=\"centeredcolumn\">" + "<div id=\"container\">" + "<div id=\"content\">" + "<table class=\"sample\">" + "<tr style=\"color: White;\">" + "<td style=\"width: 100%; background-color: #121212;\" id=\"benchmarkRunTableTitle\" colspan=\"2\" rowspan=\"1\"><big>METRO REDUX BENCHMARK RESULTS</big><br /><big>" + now.ToString() + "</big><br /><big>" + bp._name + "</big><br />" + "<small>" + "<hr style=\"width: 100%; height: 2px;\" />" + "<span style=\"font-style: italic;\" id=\"benchmarkRunTableSettings\"><span style=\"font-weight: bold; font-style: italic;\">Options: </span>" + "Resolution: " + str + "; " + "Quality: " + this.cbQuality.Items[(int)bp._quality].ToString() + "; " + "SSAA: " + this.cbSSAA.Items[(int)bp._ssaa].ToString() + "; " + "Texture filtering: " + this.cbTextureFiltering.Items[(int)bp._texture_filtering].ToString() + "; " + "Motion Blur: " + this.cbMotionBlur.Items[(int)bp._blur_level].ToString() + "; " + "Tesselation: " + this.cbTesselation.Items[(int)bp._tesselation].ToString() + "; " + "VSync: " + this.cbVSync.Items[(int)bp._vsync].ToString() + "; " + "Advanced PhysX: " + this.cbPhysX.Items[(int)bp._physx].ToString() + "; " + "</span></small></td>" + "</tr>" + this.create_html_run_report(bp, br, dir);
+			return "<body class=\"centeredcolumn\">" + "<div id=\"container\">" + "<div id=\"content\">" + "<table class=\"sample\">" + "<tr style=\"color: White;\">" + "<td style=\"width: 100%; background-color: #121212;\" id=\"benchmarkRunTableTitle\" colspan=\"2\" rowspan=\"1\"><big>METRO REDUX BENCHMARK RESULTS</big><br /><big>" + now.ToString() + "</big><br /><big>" + bp._name + "</big><br />" + "<small>" + "<hr style=\"width: 100%; height: 2px;\" />" + "<span style=\"font-style: italic;\" id=\"benchmarkRunTableSettings\"><span style=\"font-weight: bold; font-style: italic;\">Options: </span>" + "Resolution: " + str + "; " + "Quality: " + this.cbQuality.Items[(int)bp._quality].ToString() + "; " + "SSAA: " + this.cbSSAA.Items[(int)bp._ssaa].ToString() + "; " + "Texture filtering: " + this.cbTextureFiltering.Items[(int)bp._texture_filtering].ToString() + "; " + "Motion Blur: " + this.cbMotionBlur.Items[(int)bp._blur_level].ToString() + "; " + "Tesselation: " + this.cbTesselation.Items[(int)bp._tesselation].ToString() + "; " + "VSync: " + this.cbVSync.Items[(int)bp._vsync].ToString() + "; " + "Advanced PhysX: " + this.cbPhysX.Items[(bp._physx == 0) ? 0 : 1].ToString() + "; " + "</span></small></td>" + "</tr>" + this.create_html_run_report(bp, br, dir);
 		}
 
 		/// <summary>
@@ -1297,7 +1297,8 @@ namespace uBenchmark
 					else if (MessageBox.Show("Replace old preset [" + existing._name + "]?", "Warning", MessageBoxButtons.YesNo) == DialogResult.Yes)
 					{
 						// Fields are copied into the existing object so its list position and
-						// identity stay the same; the name and file origin are kept.
+						// identity stay the same; the name and file origin are kept, and it is
+						// marked unsaved so the new values reach its file.
 						existing._dx_api = bench_params._dx_api;
 						existing._resolution._res_height = bench_params._resolution._res_height;
 						existing._resolution._res_width = bench_params._resolution._res_width;
@@ -1311,6 +1312,7 @@ namespace uBenchmark
 						existing._vsync = bench_params._vsync;
 						existing._scene = bench_params._scene;
 						existing._runs = bench_params._runs;
+						existing._saved = false;
 						this.lbPresets.SelectedIndex = num;
 						this.update_selected_preset();
 					}

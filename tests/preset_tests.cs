@@ -56,6 +56,10 @@ namespace tests
 				Assert.Equal("Saved", opened._name);
 				Assert.Equal("1,1280x1024,3,3,1,1,2,1,1,0,1,7", launcher.settings(opened));
 				Assert.True(opened._saved);
+				// The name comes from the file loaded, not from the object's earlier name.
+				bench_params renamed = new bench_params("Preset 1", 0, 0, 0, 0u, 0, 0, 0, 0, 0, 0, 0, 0, 3);
+				Assert.True(renamed.load(file_name));
+				Assert.Equal("Saved", renamed._name);
 
 				// A resolution that is not listed falls back to the last listed one.
 				ComboBox resolutions = app.field<ComboBox>("cbResolution");
