@@ -5,7 +5,6 @@ using System.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
@@ -104,33 +103,33 @@ namespace uBenchmark
 
 		private IContainer components = null;
 
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose(bool disposing)
 		{
 			try
 			{
-				if (A_0)
+				if (disposing)
 				{
 					this.dispose_components();
 				}
 			}
 			finally
 			{
-				base.Dispose(A_0);
+				base.Dispose(disposing);
 			}
 		}
 
 		public benchmark_window()
 		{
-			bool flag = false;
+			bool initialized = false;
 			try
 			{
 				this.InitializeComponent();
 				this.update_params_access();
-				flag = true;
+				initialized = true;
 			}
 			finally
 			{
-				if (!flag)
+				if (!initialized)
 				{
 					base.Dispose(true);
 				}
@@ -139,10 +138,9 @@ namespace uBenchmark
 
 		private void dispose_components()
 		{
-			IContainer iContainer = this.components;
-			if (iContainer != null)
+			if (this.components != null)
 			{
-				iContainer.Dispose();
+				this.components.Dispose();
 			}
 		}
 
