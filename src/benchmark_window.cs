@@ -93,7 +93,7 @@ namespace uBenchmark
 
 		private ComboBox cbSSAA;
 
-		private Label lbSSAA;
+		private Label lblSSAA;
 
 		private GroupBox grpBench;
 
@@ -160,7 +160,7 @@ namespace uBenchmark
 			"Sub-scattering"
 		};
 
-		private static string[] bump_mpping = new string[]
+		private static string[] bump_mapping = new string[]
 		{
 			"Coarse",
 			"Coarse",
@@ -313,13 +313,13 @@ namespace uBenchmark
 		private void update_params_access()
 		{
 			this.btnRunAll.Enabled = this.lbPresets.Items.Count > 0;
-			bool flag = this.lbPresets.SelectedIndex >= 0;
-			this.btnRunSelected.Enabled = flag;
-			this.grpParams.Enabled = flag;
-			this.btnDeletePreset.Enabled = flag;
-			this.btnClonePreset.Enabled = flag;
-			this.btnSavePreset.Enabled = flag;
-			if (flag)
+			bool has_selection = this.lbPresets.SelectedIndex >= 0;
+			this.btnRunSelected.Enabled = has_selection;
+			this.grpParams.Enabled = has_selection;
+			this.btnDeletePreset.Enabled = has_selection;
+			this.btnClonePreset.Enabled = has_selection;
+			this.btnSavePreset.Enabled = has_selection;
+			if (has_selection)
 			{
 				bench_params bench_params = (bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex];
 				this.cbTesselation.Enabled = bench_params._dx_api == 1;
@@ -687,20 +687,20 @@ namespace uBenchmark
 
 		private unsafe string create_html_preset_report(bench_params bp, benchmarks_results* br, string dir)
 		{
-			string str;
+			string resolution;
 			uint res_index = bp._resolution._res_index;
 			// Same clamp as update_selected_preset, so a stale resolution index still produces a
 			// label.
 			if (this.cbResolution.Items.Count > (int)res_index)
 			{
-				str = this.cbResolution.Items[(int)res_index].ToString();
+				resolution = this.cbResolution.Items[(int)res_index].ToString();
 			}
 			else
 			{
-				str = this.cbResolution.Items[this.cbResolution.Items.Count - 1].ToString();
+				resolution = this.cbResolution.Items[this.cbResolution.Items.Count - 1].ToString();
 			}
 			DateTime now = DateTime.Now;
-			return "<body class=\"centeredcolumn\">" + "<div id=\"container\">" + "<div id=\"content\">" + "<table class=\"sample\">" + "<tr style=\"color: White;\">" + "<td style=\"width: 100%; background-color: #121212;\" id=\"benchmarkRunTableTitle\" colspan=\"2\" rowspan=\"1\"><big>METRO REDUX BENCHMARK RESULTS</big><br /><big>" + now.ToString() + "</big><br /><big>" + bp._name + "</big><br />" + "<small>" + "<hr style=\"width: 100%; height: 2px;\" />" + "<span style=\"font-style: italic;\" id=\"benchmarkRunTableSettings\"><span style=\"font-weight: bold; font-style: italic;\">Options: </span>" + "Resolution: " + str + "; " + "Quality: " + this.cbQuality.Items[(int)bp._quality].ToString() + "; " + "SSAA: " + this.cbSSAA.Items[(int)bp._ssaa].ToString() + "; " + "Texture filtering: " + this.cbTextureFiltering.Items[(int)bp._texture_filtering].ToString() + "; " + "Motion Blur: " + this.cbMotionBlur.Items[(int)bp._blur_level].ToString() + "; " + "Tesselation: " + this.cbTesselation.Items[(int)bp._tesselation].ToString() + "; " + "VSync: " + this.cbVSync.Items[(int)bp._vsync].ToString() + "; " + "Advanced PhysX: " + this.cbPhysX.Items[(bp._physx == 0) ? 0 : 1].ToString() + "; " + "</span></small></td>" + "</tr>" + this.create_html_run_report(bp, br, dir);
+			return "<body class=\"centeredcolumn\">" + "<div id=\"container\">" + "<div id=\"content\">" + "<table class=\"sample\">" + "<tr style=\"color: White;\">" + "<td style=\"width: 100%; background-color: #121212;\" id=\"benchmarkRunTableTitle\" colspan=\"2\" rowspan=\"1\"><big>METRO REDUX BENCHMARK RESULTS</big><br /><big>" + now.ToString() + "</big><br /><big>" + bp._name + "</big><br />" + "<small>" + "<hr style=\"width: 100%; height: 2px;\" />" + "<span style=\"font-style: italic;\" id=\"benchmarkRunTableSettings\"><span style=\"font-weight: bold; font-style: italic;\">Options: </span>" + "Resolution: " + resolution + "; " + "Quality: " + this.cbQuality.Items[(int)bp._quality].ToString() + "; " + "SSAA: " + this.cbSSAA.Items[(int)bp._ssaa].ToString() + "; " + "Texture filtering: " + this.cbTextureFiltering.Items[(int)bp._texture_filtering].ToString() + "; " + "Motion Blur: " + this.cbMotionBlur.Items[(int)bp._blur_level].ToString() + "; " + "Tesselation: " + this.cbTesselation.Items[(int)bp._tesselation].ToString() + "; " + "VSync: " + this.cbVSync.Items[(int)bp._vsync].ToString() + "; " + "Advanced PhysX: " + this.cbPhysX.Items[(bp._physx == 0) ? 0 : 1].ToString() + "; " + "</span></small></td>" + "</tr>" + this.create_html_run_report(bp, br, dir);
 		}
 
 		/// <summary>
@@ -763,7 +763,7 @@ namespace uBenchmark
 			this.lblResolution = new Label();
 			this.cbResolution = new ComboBox();
 			this.cbQuality = new ComboBox();
-			this.lbSSAA = new Label();
+			this.lblSSAA = new Label();
 			this.lblTextureFiltering = new Label();
 			this.lblQuality = new Label();
 			this.cbTextureFiltering = new ComboBox();
@@ -897,7 +897,7 @@ namespace uBenchmark
 			this.grpParams.Controls.Add(this.lblResolution);
 			this.grpParams.Controls.Add(this.cbResolution);
 			this.grpParams.Controls.Add(this.cbQuality);
-			this.grpParams.Controls.Add(this.lbSSAA);
+			this.grpParams.Controls.Add(this.lblSSAA);
 			this.grpParams.Controls.Add(this.lblTextureFiltering);
 			this.grpParams.Controls.Add(this.lblQuality);
 			this.grpParams.Controls.Add(this.cbTextureFiltering);
@@ -1020,12 +1020,12 @@ namespace uBenchmark
 			this.cbQuality.Size = new Size(133, 21);
 			this.cbQuality.TabIndex = 1;
 			this.cbQuality.SelectedIndexChanged += new EventHandler(this.cbQuality_SelectedIndexChanged);
-			this.lbSSAA.AutoSize = true;
-			this.lbSSAA.Location = new Point(6, 76);
-			this.lbSSAA.Name = "lbSSAA";
-			this.lbSSAA.Size = new Size(35, 13);
-			this.lbSSAA.TabIndex = 14;
-			this.lbSSAA.Text = "SSAA";
+			this.lblSSAA.AutoSize = true;
+			this.lblSSAA.Location = new Point(6, 76);
+			this.lblSSAA.Name = "lblSSAA";
+			this.lblSSAA.Size = new Size(35, 13);
+			this.lblSSAA.TabIndex = 14;
+			this.lblSSAA.Text = "SSAA";
 			this.lblTextureFiltering.AutoSize = true;
 			this.lblTextureFiltering.Location = new Point(6, 103);
 			this.lblTextureFiltering.Name = "lblTextureFiltering";
@@ -1270,18 +1270,18 @@ namespace uBenchmark
 				{
 					this.check_supported_api_and_resolutions(bench_params);
 					bench_params existing = null;
-					int num = 0;
+					int index = 0;
 					// Presets are matched by name only; the same name from different files counts
 					// as a duplicate.
-					while (num < this.lbPresets.Items.Count)
+					while (index < this.lbPresets.Items.Count)
 					{
-						bench_params candidate = (bench_params)this.lbPresets.Items[num];
+						bench_params candidate = (bench_params)this.lbPresets.Items[index];
 						if (candidate._name == bench_params._name)
 						{
 							existing = candidate;
 							break;
 						}
-						num++;
+						index++;
 					}
 					if ((object)existing == null)
 					{
@@ -1311,7 +1311,7 @@ namespace uBenchmark
 						existing._scene = bench_params._scene;
 						existing._runs = bench_params._runs;
 						existing._saved = false;
-						this.lbPresets.SelectedIndex = num;
+						this.lbPresets.SelectedIndex = index;
 						this.update_selected_preset();
 					}
 				}
@@ -1403,13 +1403,13 @@ namespace uBenchmark
 
 		private void benchmark_window_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			string[] value = new string[0];
+			string[] file_names = new string[0];
 			// Every preset that ends up saved is recorded by file name for the next start. A
 			// preset that is still unsaved, because its dialog was cancelled or its save failed,
 			// is left out of the remembered list.
-			for (int num = 0; num < this.lbPresets.Items.Count; num++)
+			for (int i = 0; i < this.lbPresets.Items.Count; i++)
 			{
-				bench_params bench_params = (bench_params)this.lbPresets.Items[num];
+				bench_params bench_params = (bench_params)this.lbPresets.Items[i];
 				if (!bench_params._saved)
 				{
 					// A silent save happens only with auto-save on and an existing file name;
@@ -1432,12 +1432,12 @@ namespace uBenchmark
 						}
 					}
 				}
-				Array.Resize<string>(ref value, value.Length + 1);
-				value.SetValue(bench_params.file_name(), value.Length - 1);
+				Array.Resize<string>(ref file_names, file_names.Length + 1);
+				file_names.SetValue(bench_params.file_name(), file_names.Length - 1);
 			}
 			// Written as a string array, so the stored list exactly replaces the previous one,
 			// even when it is empty.
-			Registry.SetValue("HKEY_CURRENT_USER\\Software\\nortaTro\\Metro Redux\\Benchmark", "Presets", value);
+			Registry.SetValue("HKEY_CURRENT_USER\\Software\\nortaTro\\Metro Redux\\Benchmark", "Presets", file_names);
 		}
 
 		private void cbDirectX_SelectedIndexChanged(object sender, EventArgs e)
