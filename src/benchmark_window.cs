@@ -264,10 +264,9 @@ namespace uBenchmark
 		/// </summary>
 		private void check_supported_api_and_resolutions(bench_params bp)
 		{
-			resolution_params resolution = bp._resolution;
 			// A copy of the values is taken up front, so the comparison below sees the state from
 			// before the clamp.
-			resolution_params old_resolution = new resolution_params(resolution._res_width, resolution._res_height, resolution._res_index);
+			resolution_params old_resolution = new resolution_params(bp._resolution._res_width, bp._resolution._res_height, bp._resolution._res_index);
 			ushort dx_api = bp._dx_api;
 			int max_api = this.cbDirectX.Items.Count - 1;
 			// A cbDirectX list with no items makes max_api -1, and the cast turns it into 65535.
@@ -278,8 +277,7 @@ namespace uBenchmark
 			for (int i = 0; i < this.cbResolution.Items.Count; i++)
 			{
 				resolution_params supported = (resolution_params)this.cbResolution.Items[i];
-				resolution = bp._resolution;
-				if (resolution._res_width == supported._res_width && resolution._res_height == supported._res_height)
+				if (bp._resolution._res_width == supported._res_width && bp._resolution._res_height == supported._res_height)
 				{
 					bp._resolution._res_index = (uint)i;
 					break;
@@ -293,8 +291,7 @@ namespace uBenchmark
 					bp._resolution._res_index = (uint)i;
 				}
 			}
-			resolution_params new_resolution = bp._resolution;
-			if (old_resolution._res_width != new_resolution._res_width || old_resolution._res_height != new_resolution._res_height || old_resolution._res_index != new_resolution._res_index || dx_api != bp._dx_api)
+			if (old_resolution._res_width != bp._resolution._res_width || old_resolution._res_height != bp._resolution._res_height || old_resolution._res_index != bp._resolution._res_index || dx_api != bp._dx_api)
 			{
 				bp._saved = false;
 			}
@@ -351,7 +348,7 @@ namespace uBenchmark
 				ushort dx_api = bench_params._dx_api;
 				// Out-of-range API and resolution indices are shown as the last entry instead of
 				// throwing.
-				if (this.cbDirectX.Items.Count > (int)dx_api)
+				if (this.cbDirectX.Items.Count > dx_api)
 				{
 					this.cbDirectX.SelectedIndex = Convert.ToInt32(dx_api);
 				}
@@ -377,30 +374,20 @@ namespace uBenchmark
 				this.cbTextureFiltering.SelectedIndex = Convert.ToInt32(bench_params._texture_filtering);
 				this.cbMotionBlur.SelectedIndex = Convert.ToInt32(bench_params._blur_level);
 				this.cbSSAA.SelectedIndex = Convert.ToInt32(bench_params._ssaa);
-				int selectedIndex;
 				// Any non-zero _physx value is shown as "On".
-				if (bench_params._physx == 0)
-				{
-					selectedIndex = 0;
-				}
-				else
-				{
-					selectedIndex = 1;
-				}
-				this.cbPhysX.SelectedIndex = selectedIndex;
+				this.cbPhysX.SelectedIndex = (bench_params._physx == 0) ? 0 : 1;
 				this.cbTesselation.SelectedIndex = Convert.ToInt32(bench_params._tesselation);
 				this.cbVSync.SelectedIndex = Convert.ToInt32(bench_params._vsync);
 				// The scene index is clamped and written back to the preset without clearing
 				// _saved. An empty cbScene leaves -1, and the cast turns it into 65535.
-				if (this.cbScene.Items.Count <= (int)bench_params._scene)
+				if (this.cbScene.Items.Count <= bench_params._scene)
 				{
 					bench_params._scene = (ushort)(this.cbScene.Items.Count - 1);
 				}
 				this.cbScene.SelectedIndex = Convert.ToInt32(bench_params._scene);
 				// numRuns only accepts 1..99, so a stored _runs value outside that range throws
 				// when assigned.
-				decimal value = Convert.ToDecimal(bench_params._runs);
-				this.numRuns.Value = value;
+				this.numRuns.Value = Convert.ToDecimal(bench_params._runs);
 			}
 		}
 
@@ -459,19 +446,18 @@ namespace uBenchmark
 			TextWriter textWriter = new StreamWriter(path + ".csv");
 			textWriter.Write("frame, fps, time\n");
 			string trace = "";
-			ulong run_index = run;
 			// A graph is drawn only when the requested run exists and has more than 9 frame
 			// samples; otherwise the CSV gets just its header, the fill group stays empty and the
 			// trace path gets an empty "d".
-			if (native_vector.results_size(br) > run_index && native_vector.frames_size(*(long*)native_vector.results_at(br, run_index) + 32L) > 9ul)
+			if (native_vector.results_size(br) > run && native_vector.frames_size(*native_vector.results_at(br, run) + 32L) > 9ul)
 			{
 				// Maps seconds onto the 3700-unit plot width that starts at x=400; for a 60 s run
 				// one second is about 61.7 units. A bench_time of zero gives an infinite scale.
-				float time_scale = (float)(3700.0 / (bench_time + 0.0));
+				float time_scale = (float)(3700.0 / bench_time);
 				// Maps fps onto the 2260-unit plot height above the baseline at y=2720; with
 				// max_fps 120 one fps is about 18.8 units. A max_fps of zero makes the scale
 				// infinite.
-				float fps_scale = (float)(2260.0 / ((double)max_fps + 0.0));
+				float fps_scale = (float)(2260.0 / max_fps);
 				traceFillGroup.SetAttribute("id", "traceFillGroupNode");
 				traceFillGroup.SetAttribute("stroke", "#000080");
 				traceFillGroup.SetAttribute("fill", "url(#GradientRedGreen)");
@@ -481,11 +467,11 @@ namespace uBenchmark
 				uint frame = 3u;
 				// The first three and last three samples are skipped, so with N samples the rows
 				// run from frame 3 to N-4 and the CSV frame column starts at 0.
-				while ((ulong)frame < native_vector.frames_size(*(long*)native_vector.results_at(br, run_index) + 32L) - 3ul)
+				while (frame < native_vector.frames_size(*native_vector.results_at(br, run) + 32L) - 3ul)
 				{
 					// Samples are read as microseconds: 16667 becomes 0.016667 s, which gives
 					// about 60 fps.
-					double frame_time = (float)(uint)(*(int*)native_vector.frames_at(*(long*)native_vector.results_at(br, run_index) + 32L, frame)) / 1000000.0;
+					double frame_time = (float)*native_vector.frames_at(*native_vector.results_at(br, run) + 32L, frame) / 1000000.0;
 					float fps = (float)(1.0 / frame_time);
 					// The first kept sample opens the path at the left edge and at time zero;
 					// elapsed time only starts to grow from the second sample.
@@ -522,7 +508,7 @@ namespace uBenchmark
 			}
 			// One x-axis tick every 5 seconds: for 60 s the step is 3700/12, about 308 units,
 			// giving labels 0..55 before x reaches 4100.
-			float x_step = (float)(3700.0 / ((bench_time + 0.0) / 5.0));
+			float x_step = (float)(3700.0 / (bench_time / 5.0));
 			float x = 400f;
 			string x_grid = "";
 			string x_pins = "";
@@ -564,7 +550,7 @@ namespace uBenchmark
 			xmlDocument.DocumentElement.AppendChild(xAxisNumbers);
 			// One y-axis tick every 10 fps, going upward (negative y): with max_fps 120 the step
 			// is about -188 units, giving labels 0..110 before y passes 460.
-			float y_step = (float)(-2260.0 / (((double)max_fps + 0.0) / 10.0));
+			float y_step = (float)(-2260.0 / (max_fps / 10.0));
 			float y = 2720f;
 			string y_grid = "";
 			string y_pins = "";
@@ -700,7 +686,7 @@ namespace uBenchmark
 				resolution = this.cbResolution.Items[this.cbResolution.Items.Count - 1].ToString();
 			}
 			DateTime now = DateTime.Now;
-			return "<body class=\"centeredcolumn\">" + "<div id=\"container\">" + "<div id=\"content\">" + "<table class=\"sample\">" + "<tr style=\"color: White;\">" + "<td style=\"width: 100%; background-color: #121212;\" id=\"benchmarkRunTableTitle\" colspan=\"2\" rowspan=\"1\"><big>METRO REDUX BENCHMARK RESULTS</big><br /><big>" + now.ToString() + "</big><br /><big>" + bp._name + "</big><br />" + "<small>" + "<hr style=\"width: 100%; height: 2px;\" />" + "<span style=\"font-style: italic;\" id=\"benchmarkRunTableSettings\"><span style=\"font-weight: bold; font-style: italic;\">Options: </span>" + "Resolution: " + resolution + "; " + "Quality: " + this.cbQuality.Items[(int)bp._quality].ToString() + "; " + "SSAA: " + this.cbSSAA.Items[(int)bp._ssaa].ToString() + "; " + "Texture filtering: " + this.cbTextureFiltering.Items[(int)bp._texture_filtering].ToString() + "; " + "Motion Blur: " + this.cbMotionBlur.Items[(int)bp._blur_level].ToString() + "; " + "Tesselation: " + this.cbTesselation.Items[(int)bp._tesselation].ToString() + "; " + "VSync: " + this.cbVSync.Items[(int)bp._vsync].ToString() + "; " + "Advanced PhysX: " + this.cbPhysX.Items[(bp._physx == 0) ? 0 : 1].ToString() + "; " + "</span></small></td>" + "</tr>" + this.create_html_run_report(bp, br, dir);
+			return "<body class=\"centeredcolumn\">" + "<div id=\"container\">" + "<div id=\"content\">" + "<table class=\"sample\">" + "<tr style=\"color: White;\">" + "<td style=\"width: 100%; background-color: #121212;\" id=\"benchmarkRunTableTitle\" colspan=\"2\" rowspan=\"1\"><big>METRO REDUX BENCHMARK RESULTS</big><br /><big>" + now.ToString() + "</big><br /><big>" + bp._name + "</big><br />" + "<small>" + "<hr style=\"width: 100%; height: 2px;\" />" + "<span style=\"font-style: italic;\" id=\"benchmarkRunTableSettings\"><span style=\"font-weight: bold; font-style: italic;\">Options: </span>" + "Resolution: " + resolution + "; " + "Quality: " + this.cbQuality.Items[bp._quality].ToString() + "; " + "SSAA: " + this.cbSSAA.Items[bp._ssaa].ToString() + "; " + "Texture filtering: " + this.cbTextureFiltering.Items[bp._texture_filtering].ToString() + "; " + "Motion Blur: " + this.cbMotionBlur.Items[bp._blur_level].ToString() + "; " + "Tesselation: " + this.cbTesselation.Items[bp._tesselation].ToString() + "; " + "VSync: " + this.cbVSync.Items[bp._vsync].ToString() + "; " + "Advanced PhysX: " + this.cbPhysX.Items[(bp._physx == 0) ? 0 : 1].ToString() + "; " + "</span></small></td>" + "</tr>" + this.create_html_run_report(bp, br, dir);
 		}
 
 		/// <summary>
@@ -1283,7 +1269,7 @@ namespace uBenchmark
 						}
 						index++;
 					}
-					if ((object)existing == null)
+					if (existing == null)
 					{
 						this.lbPresets.Items.Add(bench_params);
 						this.lbPresets.SelectedIndex = this.lbPresets.Items.Count - 1;
@@ -1333,30 +1319,11 @@ namespace uBenchmark
 
 		private void btnDeletePreset_Click(object sender, EventArgs e)
 		{
-			int selectedIndex;
 			// After deleting, selection moves to the previous item, or stays at 0 for the first
 			// item. It becomes -1 once the list is empty, and the buttons follow the list.
-			if (this.lbPresets.SelectedIndex != 0)
-			{
-				selectedIndex = this.lbPresets.SelectedIndex - 1;
-			}
-			else
-			{
-				selectedIndex = 0;
-			}
-			int num = selectedIndex;
+			int previous_index = (this.lbPresets.SelectedIndex != 0) ? this.lbPresets.SelectedIndex - 1 : 0;
 			this.lbPresets.Items.Remove(this.lbPresets.SelectedItem);
-			int selectedIndex2;
-			if (this.lbPresets.Items.Count != 0)
-			{
-				selectedIndex2 = num;
-			}
-			else
-			{
-				selectedIndex2 = -1;
-			}
-			int num2 = selectedIndex2;
-			this.lbPresets.SelectedIndex = num2;
+			this.lbPresets.SelectedIndex = (this.lbPresets.Items.Count != 0) ? previous_index : -1;
 			this.update_params_access();
 		}
 
@@ -1414,8 +1381,7 @@ namespace uBenchmark
 				{
 					// A silent save happens only with auto-save on and an existing file name;
 					// otherwise a dialog is shown for each unsaved preset.
-					bool flag = this._save_changes_on_exit && bench_params.file_name() != "";
-					if (flag)
+					if (this._save_changes_on_exit && bench_params.file_name() != "")
 					{
 						if (!bench_params.save(bench_params.file_name()))
 						{
@@ -1432,8 +1398,8 @@ namespace uBenchmark
 						}
 					}
 				}
-				Array.Resize<string>(ref file_names, file_names.Length + 1);
-				file_names.SetValue(bench_params.file_name(), file_names.Length - 1);
+				Array.Resize(ref file_names, file_names.Length + 1);
+				file_names[file_names.Length - 1] = bench_params.file_name();
 			}
 			// Written as a string array, so the stored list exactly replaces the previous one,
 			// even when it is empty.
@@ -1447,8 +1413,7 @@ namespace uBenchmark
 				bench_params bench_params = (bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex];
 				if (bench_params._dx_api != (ushort)this.cbDirectX.SelectedIndex)
 				{
-					ushort num = (ushort)this.cbDirectX.SelectedIndex;
-					bench_params._dx_api = num;
+					bench_params._dx_api = (ushort)this.cbDirectX.SelectedIndex;
 					// Tesselation needs API index 1 or higher; dropping below resets it to Off,
 					// which updates the preset through its own handler.
 					if (this.cbDirectX.SelectedIndex >= 1)
@@ -1471,12 +1436,9 @@ namespace uBenchmark
 			{
 				bench_params preset = (bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex];
 				resolution_params selected = (resolution_params)this.cbResolution.Items[this.cbResolution.SelectedIndex];
-				resolution_params current = preset._resolution;
-				ushort res_width = selected._res_width;
-				bool flag = current._res_width != res_width || current._res_height != selected._res_height || current._res_index != selected._res_index;
-				if (flag)
+				if (preset._resolution._res_width != selected._res_width || preset._resolution._res_height != selected._res_height || preset._resolution._res_index != selected._res_index)
 				{
-					current._res_width = res_width;
+					preset._resolution._res_width = selected._res_width;
 					preset._resolution._res_height = selected._res_height;
 					preset._resolution._res_index = selected._res_index;
 					// Reassigning the item makes the ListBox refresh its display text.
@@ -1493,8 +1455,7 @@ namespace uBenchmark
 				this.update_quality_descriptions();
 				if (((bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex])._quality != (ushort)this.cbQuality.SelectedIndex)
 				{
-					ushort num = (ushort)this.cbQuality.SelectedIndex;
-					((bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex])._quality = num;
+					((bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex])._quality = (ushort)this.cbQuality.SelectedIndex;
 					this.mark_preset_unsaved(Convert.ToUInt32(this.lbPresets.SelectedIndex));
 				}
 			}
@@ -1507,8 +1468,7 @@ namespace uBenchmark
 				bench_params bench_params = (bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex];
 				if (bench_params._texture_filtering != (ushort)this.cbTextureFiltering.SelectedIndex)
 				{
-					ushort num = (ushort)this.cbTextureFiltering.SelectedIndex;
-					bench_params._texture_filtering = num;
+					bench_params._texture_filtering = (ushort)this.cbTextureFiltering.SelectedIndex;
 					this.mark_preset_unsaved(Convert.ToUInt32(this.lbPresets.SelectedIndex));
 				}
 			}
@@ -1521,8 +1481,7 @@ namespace uBenchmark
 				bench_params bench_params = (bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex];
 				if (bench_params._scene != (ushort)this.cbScene.SelectedIndex)
 				{
-					ushort num = (ushort)this.cbScene.SelectedIndex;
-					bench_params._scene = num;
+					bench_params._scene = (ushort)this.cbScene.SelectedIndex;
 					this.mark_preset_unsaved(Convert.ToUInt32(this.lbPresets.SelectedIndex));
 				}
 			}
@@ -1535,32 +1494,26 @@ namespace uBenchmark
 
 		private void chkLoadLast_CheckedChanged(object sender, EventArgs e)
 		{
-			byte b = (byte)(this.chkLoadLast.Checked ? 1 : 0);
-			this._load_last_preset = b != 0;
+			this._load_last_preset = this.chkLoadLast.Checked;
 			// Written on every change, including the one fired while the stored setting is being
 			// restored at load.
-			Registry.SetValue("HKEY_CURRENT_USER\\Software\\nortaTro\\Metro Redux\\Benchmark", "LoadLast", (int)b != 0);
+			Registry.SetValue("HKEY_CURRENT_USER\\Software\\nortaTro\\Metro Redux\\Benchmark", "LoadLast", this._load_last_preset);
 		}
 
 		private void chkSaveOnExit_CheckedChanged(object sender, EventArgs e)
 		{
-			byte b = (byte)(this.chkSaveOnExit.Checked ? 1 : 0);
-			this._save_changes_on_exit = b != 0;
-			Registry.SetValue("HKEY_CURRENT_USER\\Software\\nortaTro\\Metro Redux\\Benchmark", "AutoSaveChanges", (int)b != 0);
+			this._save_changes_on_exit = this.chkSaveOnExit.Checked;
+			Registry.SetValue("HKEY_CURRENT_USER\\Software\\nortaTro\\Metro Redux\\Benchmark", "AutoSaveChanges", this._save_changes_on_exit);
 		}
 
 		private void numRuns_ValueChanged(object sender, EventArgs e)
 		{
 			if (this.lbPresets.SelectedIndex >= 0)
 			{
-				decimal value = this.numRuns.Value;
 				bench_params preset = (bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex];
-				ushort runs = preset._runs;
-				bool flag = runs != Convert.ToUInt16(value);
-				if (flag)
+				if (preset._runs != Convert.ToUInt16(this.numRuns.Value))
 				{
-					decimal value2 = this.numRuns.Value;
-					preset._runs = Convert.ToUInt16(value2);
+					preset._runs = Convert.ToUInt16(this.numRuns.Value);
 					this.mark_preset_unsaved(Convert.ToUInt32(this.lbPresets.SelectedIndex));
 				}
 			}
@@ -1570,31 +1523,11 @@ namespace uBenchmark
 		{
 			if (this.lbPresets.SelectedIndex >= 0)
 			{
-				int selectedIndex;
-				if (this.cbPhysX.SelectedIndex == 0)
-				{
-					selectedIndex = 0;
-				}
-				else
-				{
-					selectedIndex = 1;
-				}
-				int num = selectedIndex;
+				ushort physx = (ushort)((this.cbPhysX.SelectedIndex == 0) ? 0 : 1);
 				bench_params preset = (bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex];
-				int physx = (int)preset._physx;
-				bool flag = physx != num;
-				if (flag)
+				if (preset._physx != physx)
 				{
-					ushort physx2;
-					if (this.cbPhysX.SelectedIndex == 0)
-					{
-						physx2 = 0;
-					}
-					else
-					{
-						physx2 = 1;
-					}
-					preset._physx = physx2;
+					preset._physx = physx;
 					this.mark_preset_unsaved(Convert.ToUInt32(this.lbPresets.SelectedIndex));
 				}
 			}
@@ -1604,31 +1537,11 @@ namespace uBenchmark
 		{
 			if (this.lbPresets.SelectedIndex >= 0)
 			{
-				byte selectedIndex;
-				if (this.cbMotionBlur.SelectedIndex == 0)
-				{
-					selectedIndex = 0;
-				}
-				else
-				{
-					selectedIndex = 1;
-				}
-				byte b = selectedIndex;
+				byte blur_level = (byte)((this.cbMotionBlur.SelectedIndex == 0) ? 0 : 1);
 				bench_params preset = (bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex];
-				byte blur_level = (byte)preset._blur_level;
-				bool flag = blur_level != b;
-				if (flag)
+				if ((byte)preset._blur_level != blur_level)
 				{
-					byte blur_level2;
-					if (this.cbMotionBlur.SelectedIndex == 0)
-					{
-						blur_level2 = 0;
-					}
-					else
-					{
-						blur_level2 = 1;
-					}
-					preset._blur_level = blur_level2;
+					preset._blur_level = blur_level;
 					this.mark_preset_unsaved(Convert.ToUInt32(this.lbPresets.SelectedIndex));
 				}
 			}
@@ -1641,8 +1554,7 @@ namespace uBenchmark
 				bench_params bench_params = (bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex];
 				if (bench_params._ssaa != (ushort)this.cbSSAA.SelectedIndex)
 				{
-					ushort num = (ushort)this.cbSSAA.SelectedIndex;
-					bench_params._ssaa = num;
+					bench_params._ssaa = (ushort)this.cbSSAA.SelectedIndex;
 					this.mark_preset_unsaved(Convert.ToUInt32(this.lbPresets.SelectedIndex));
 				}
 			}
@@ -1655,8 +1567,7 @@ namespace uBenchmark
 				bench_params bench_params = (bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex];
 				if (bench_params._tesselation != (ushort)this.cbTesselation.SelectedIndex)
 				{
-					ushort num = (ushort)this.cbTesselation.SelectedIndex;
-					bench_params._tesselation = num;
+					bench_params._tesselation = (ushort)this.cbTesselation.SelectedIndex;
 					this.mark_preset_unsaved(Convert.ToUInt32(this.lbPresets.SelectedIndex));
 				}
 			}
@@ -1674,8 +1585,7 @@ namespace uBenchmark
 				bench_params bench_params = (bench_params)this.lbPresets.Items[this.lbPresets.SelectedIndex];
 				if (bench_params._vsync != (ushort)this.cbVSync.SelectedIndex)
 				{
-					ushort num = (ushort)this.cbVSync.SelectedIndex;
-					bench_params._vsync = num;
+					bench_params._vsync = (ushort)this.cbVSync.SelectedIndex;
 					this.mark_preset_unsaved(Convert.ToUInt32(this.lbPresets.SelectedIndex));
 				}
 			}
